@@ -1,6 +1,7 @@
 using Microsoft.Win32;
 using System;
 using System.Windows;
+using System.Windows.Interop;
 
 namespace XamCopyTool
 {
@@ -71,6 +72,10 @@ namespace XamCopyTool
             {
                 objWindow = new MoveSelectDataWindow();
             }
+
+            // ウィンドウハンドルができたら、Closeボタン（右上の×印ボタン）を無効にする
+            objWindow.SourceInitialized += (objSender, objArgs) =>
+                new clsWindowNotClose().DisabledCloseButton((HwndSource)PresentationSource.FromVisual(objWindow));
 
             try
             {
