@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using System;
 using System.Windows;
 using System.Windows.Interop;
 
@@ -77,14 +76,7 @@ namespace XamCopyTool
             objWindow.SourceInitialized += (objSender, objArgs) =>
                 new clsWindowNotClose().DisabledCloseButton((HwndSource)PresentationSource.FromVisual(objWindow));
 
-            try
-            {
-                objWindow.ShowDialog();
-            }
-            catch (InvalidOperationException)
-            {
-                // データが無くコンストラクタでCloseされたウインドウは表示できないため、キャンセルとする
-            }
+            objWindow.ShowDialog();
 
             // アプリケーションを終了する
             this.Shutdown();

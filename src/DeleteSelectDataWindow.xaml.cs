@@ -284,13 +284,13 @@ namespace XamCopyTool
                     ((System.IDisposable)objRegistryKey).Dispose();    // インスタンスを開放する
             }
 
-            // If nothing was listed, the message is shown and the window closes before it is ever
-            // displayed, with IsCancel still true so the caller treats it as a cancel.
+            // If nothing was listed, the message is shown and the window closes as soon as it is
+            // loaded, so the caller's ShowDialog returns with IsCancel still true (a cancel).
             if (bDataFlag == false)
             {
                 MessageBox.Show("削除できるデータがありません。", "Xamコピーツール", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 IsCancel = true;
-                this.Close();
+                this.Loaded += (objSender, objArgs) => this.Close();
                 return;
             }
         }
