@@ -30,7 +30,7 @@ namespace XamCopyTool
         // アプリケーションが起動されたら
         private void Application_Startup(object sender, StartupEventArgs e)
         {
-            string sRegsPos = "SOFTWARE\\LANRILOR\\Xam20" + 18.ToString("D2");
+            string sRegsPos = "SOFTWARE\\LANRILOR\\Xam2018";
 
             RegistryKey objRegistryKey;
 

@@ -17,9 +17,8 @@ namespace XamCopyTool
             // 初期化
             IsCancel = true;
 
-            // Every year and subject is read under one fixed key; 18.ToString("D2") gives "18", so
-            // the path ends in "Xam2018".
-            string sRegsPos = "SOFTWARE\\LANRILOR\\Xam20" + 18.ToString("D2");
+            // Every year and subject is read under the one fixed key "Xam2018".
+            string sRegsPos = "SOFTWARE\\LANRILOR\\Xam2018";
             bool bDataFlag = false;
 
             RegistryKey objRegistryKey;
@@ -417,7 +416,7 @@ namespace XamCopyTool
                 {
                     // The path rebuilt here must match the constructor's fixed key and subkey
                     // name, or rKey is null; that throws on GetValue and is handled by the catch.
-                    using (RegistryKey rKey = objRegistryKey.OpenSubKey("SOFTWARE\\LANRILOR\\Xam20" + 18.ToString("D2") + "\\" + App.sKamokuCdName, RegistryKeyPermissionCheck.Default))
+                    using (RegistryKey rKey = objRegistryKey.OpenSubKey("SOFTWARE\\LANRILOR\\Xam2018\\" + App.sKamokuCdName, RegistryKeyPermissionCheck.Default))
                     {
                         // This reverses the year: "2012" gives 2012-2000=12, so the value read is
                         // "DataDir12". A missing value sets sSrcPath to "".

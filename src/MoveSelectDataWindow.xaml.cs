@@ -17,9 +17,8 @@ namespace XamCopyTool
             // 初期化
             IsCancel = true;
 
-            // Every year and subject is read under one fixed key; 18.ToString("D2") gives "18", so
-            // the path ends in "Xam2018".
-            string sRegsPos = "SOFTWARE\\LANRILOR\\Xam20" + 18.ToString("D2");
+            // Every year and subject is read under the one fixed key "Xam2018".
+            string sRegsPos = "SOFTWARE\\LANRILOR\\Xam2018";
             bool bDataFlag = false;
 
             RegistryKey objRegistryKey;
