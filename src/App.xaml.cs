@@ -58,7 +58,7 @@ namespace XamCopyTool
             finally
             {
                 if (objRegistryKey != null)    // nullでもIDisposableの実装されているものは、
-                    ((System.IDisposable)objRegistryKey).Dispose();    // インスタンスを開放する
+                    objRegistryKey.Dispose();    // インスタンスを開放する
             }
 
             // 引数が"/delete"なら削除ウィンドウ、それ以外は移動ウインドウを開く

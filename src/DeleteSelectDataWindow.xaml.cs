@@ -280,7 +280,7 @@ namespace XamCopyTool
             finally
             {
                 if (objRegistryKey != null)    // nullでもIDisposableの実装されているものは、
-                    ((System.IDisposable)objRegistryKey).Dispose();    // インスタンスを開放する
+                    objRegistryKey.Dispose();    // インスタンスを開放する
             }
 
             // If nothing was listed, the message is shown and the window closes as soon as it is
